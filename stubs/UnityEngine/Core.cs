@@ -26,6 +26,22 @@ namespace UnityEngine
         {
             Host.Destroy(obj);
         }
+
+        /// <summary>
+        /// The components of type T on active objects.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject gameObject in Host.objects)
+            {
+                if (!gameObject.destroyed && gameObject.activeInHierarchy && gameObject.GetComponent<T>() != null)
+                {
+                    found.Add(gameObject.GetComponent<T>());
+                }
+            }
+            return found.ToArray();
+        }
     }
 
     public class GameObject : Object
