@@ -37,10 +37,8 @@ public class AdmobManager : MonoBehaviour
         IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.REWARDED_VIDEO);
         IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.INTERSTITIAL); 
         IronSource.Agent.init("YOUR_IRONSOURCE_APP_KEY", IronSourceAdUnits.OFFERWALL);
-        // Ended and Closed both call onIronFinshed, so one rewarded video that fires both events
-        // grants its reward twice.
+        // A rewarded video grants on Ended alone, so one video grants once.
         IronSourceEvents.onRewardedVideoAdEndedEvent += onIronFinshed;
-        IronSourceEvents.onRewardedVideoAdClosedEvent += onIronFinshed;
         IronSourceEvents.onInterstitialAdClosedEvent += onIronFinshed;
         IronSourceEvents.onOfferwallClosedEvent += onIronFinshed;
 
@@ -82,15 +80,13 @@ public class AdmobManager : MonoBehaviour
     /// </summary>
     public void showAd(int func)
     {
+        lastBonusAmount = bonusman.bonusCount;
         switch (adProvider)
         {
             case 0:
                 if (Advertisement.IsReady("rewardedVideo"))
                 {
                     showUnityAd(func);
-                    // Recorded after showing, so a result callback that arrives synchronously
-                    // would use the previous bonus amount.
-                    lastBonusAmount = bonusman.bonusCount;
                 }
                 else
                 {
@@ -150,12 +146,12 @@ public class AdmobManager : MonoBehaviour
      public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoClosed event received");
-        onIronFinshed();
+        // A shown video is used up; the reward comes with OnAdRewarded.
+        RequestRewardBasedVideo();
     }
 
     /// <summary>
-    /// Google's close and reward events both call onIronFinshed, so a watched video can grant its
-    /// reward twice.
+    /// Grants the reward of a watched Google video.
     /// </summary>
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {

@@ -37,6 +37,8 @@ public class MoneyManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        // The bonus panel comes out bonusdelay seconds into the game.
+        bonusIn = bonusdelay;
         LevelUpButt.GetComponent<RectTransform>().anchoredPosition = hidePos;
         Debug.Log("Button Pos: " + LevelUpButt.GetComponent<RectTransform>().anchoredPosition);
 
@@ -72,8 +74,6 @@ public class MoneyManager : MonoBehaviour
             {
                 bonusIn = 0;
                 bonusSpawn.gameObject.SetActive(true);
-                // bonusIn is never set here, so this countdown does nothing unless something else
-                // sets it.
                 bonusSpawn.bonusCount = nextLevel;
             }
         }
