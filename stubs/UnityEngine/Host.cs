@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Reflection;
 using UnityEngine.Advertisements;
 
@@ -19,7 +20,7 @@ namespace UnityEngine
         static List<Object> pendingDestroy = new List<Object>();
         static List<Action> later = new List<Action>();
         static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
-        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<string, Dictionary<Type, Action<Component, object>>> messages = new Dictionary<string, Dictionary<Type, Action<Component, object>>>();
 
         /// <summary>
         /// What the viewer does with the next video an ad SDK shows.
@@ -64,11 +65,12 @@ namespace UnityEngine
             {
                 Guard(action);
             }
-            foreach (Component component in ActiveComponents())
+            List<Component> active = ActiveComponents();
+            foreach (Component component in active)
             {
                 Awake(component);
             }
-            foreach (Component component in ActiveComponents())
+            foreach (Component component in active)
             {
                 if (!component.started && IsEnabled(component))
                 {
@@ -76,12 +78,13 @@ namespace UnityEngine
                     Send(component, "Start");
                 }
             }
-            Physics();
+            Physics(active);
+            Dictionary<Type, Action<Component, object>> update = Receivers("Update");
             foreach (Component component in ActiveComponents())
             {
                 if (component.started && IsEnabled(component) && !component.destroyed)
                 {
-                    Send(component, "Update");
+                    Send(update, "Update", component, null);
                 }
             }
             foreach (Coroutine coroutine in coroutines.ToArray())
@@ -168,7 +171,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine((e is TargetInvocationException ? e.InnerException : e).ToString());
+                Console.Error.WriteLine(e.ToString());
             }
         }
 
@@ -177,15 +180,47 @@ namespace UnityEngine
         /// </summary>
         static void Send(Component component, string message, object argument = null)
         {
-            Type type = component.GetType();
-            if (!messages.TryGetValue((type, message), out MethodInfo method))
+            Send(Receivers(message), message, component, argument);
+        }
+
+        static Dictionary<Type, Action<Component, object>> Receivers(string message)
+        {
+            if (!messages.TryGetValue(message, out Dictionary<Type, Action<Component, object>> receivers))
             {
-                method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                messages[(type, message)] = method;
+                receivers = new Dictionary<Type, Action<Component, object>>();
+                messages[message] = receivers;
             }
-            if (method != null)
+            return receivers;
+        }
+
+        static void Send(Dictionary<Type, Action<Component, object>> receivers, string message, Component component, object argument)
+        {
+            Type type = component.GetType();
+            if (!receivers.TryGetValue(type, out Action<Component, object> send))
             {
-                Guard(() => method.Invoke(component, method.GetParameters().Length == 0 ? null : new[] { argument }));
+                MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (method != null)
+                {
+                    // Compiled once per type and message: invoking by reflection every frame is slow.
+                    ParameterExpression target = Expression.Parameter(typeof(Component));
+                    ParameterExpression value = Expression.Parameter(typeof(object));
+                    ParameterInfo[] parameters = method.GetParameters();
+                    Expression call = Expression.Call(Expression.Convert(target, type), method,
+                        parameters.Length == 0 ? new Expression[0] : new Expression[] { Expression.Convert(value, parameters[0].ParameterType) });
+                    send = Expression.Lambda<Action<Component, object>>(call, target, value).Compile();
+                }
+                receivers[type] = send;
+            }
+            if (send != null)
+            {
+                try
+                {
+                    send(component, argument);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine(e.ToString());
+                }
             }
         }
 
@@ -326,10 +361,10 @@ namespace UnityEngine
         /// OnCollisionEnter2D and then OnCollisionStay2D when neither is a trigger, else
         /// OnTriggerEnter2D and OnTriggerExit2D; both sides get them.
         /// </summary>
-        static void Physics()
+        static void Physics(List<Component> active)
         {
             List<Collider2D> colliders = new List<Collider2D>();
-            foreach (Component component in ActiveComponents())
+            foreach (Component component in active)
             {
                 if (component is Rigidbody2D body)
                 {
