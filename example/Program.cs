@@ -55,7 +55,7 @@ public static class Program
         return button.gameObject.activeInHierarchy && button.interactable;
     }
 
-    static string Play(FactoryScene scene, string[] words)
+    public static string Play(FactoryScene scene, params string[] words)
     {
         string argument = words.Length > 1 ? words[1] : string.Empty;
         switch (words[0])
@@ -93,7 +93,7 @@ public static class Program
                 {
                     return "ad button " + slot + " can't be clicked; ";
                 }
-                Host.viewer = words.Length < 3 ? ShowResult.Finished : words[2] == "skip" ? ShowResult.Skipped : ShowResult.Failed;
+                Host.viewer = Array.IndexOf(words, "skip") > 0 ? ShowResult.Skipped : Array.IndexOf(words, "fail") > 0 ? ShowResult.Failed : ShowResult.Finished;
                 scene.adsManager.showAd(slot);
                 Host.viewer = ShowResult.Finished;
                 break;
