@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: not Unity. The host (the example, or a test)
-// builds a scene in code and calls Frame; each frame is 1/60 s: Awake and Start, the ad SDKs'
-// late callbacks, 2D physics, Update, coroutines, then the frame's Destroy calls take effect.
+// builds a scene in code and calls Frame; each frame is 1/60 s: the ad SDKs' late callbacks,
+// Awake and Start, 2D physics, Update, coroutines, then the frame's Destroy calls take effect.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static double time;
         static int frame;
         static List<Coroutine> coroutines = new List<Coroutine>();
-        static List<Object> pendingDestroy = new List<Object>();
+        static List<GameObject> pendingDestroy = new List<GameObject>();
         static List<Action> later = new List<Action>();
         static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
         static readonly Dictionary<string, Dictionary<Type, Action<Component, object>>> messages = new Dictionary<string, Dictionary<Type, Action<Component, object>>>();
@@ -34,7 +34,7 @@ namespace UnityEngine
         {
             objects = new List<GameObject>();
             coroutines = new List<Coroutine>();
-            pendingDestroy = new List<Object>();
+            pendingDestroy = new List<GameObject>();
             later = new List<Action>();
             touching = new Dictionary<(Collider2D, Collider2D), bool>();
             time = 0;
@@ -99,20 +99,12 @@ namespace UnityEngine
                 }
             }
             coroutines.RemoveAll(coroutine => coroutine.stopped);
-            List<Object> destroying = pendingDestroy;
-            pendingDestroy = new List<Object>();
-            foreach (Object obj in destroying)
+            List<GameObject> destroying = pendingDestroy;
+            pendingDestroy = new List<GameObject>();
+            foreach (GameObject gameObject in destroying)
             {
-                if (obj is GameObject gameObject)
-                {
-                    gameObject.transform.SetParentOnly(null);
-                    MarkDestroyed(gameObject);
-                }
-                else if (obj is Component component)
-                {
-                    component.gameObject.components.Remove(component);
-                    component.destroyed = true;
-                }
+                gameObject.transform.SetParentOnly(null);
+                MarkDestroyed(gameObject);
             }
             objects.RemoveAll(gameObject => gameObject.destroyed);
         }
@@ -256,9 +248,12 @@ namespace UnityEngine
             coroutine.resumeAt = coroutine.routine.Current is WaitForSeconds wait ? time + wait.seconds - 1e-6 : 0;
         }
 
+        /// <summary>
+        /// The game destroys whole objects only.
+        /// </summary>
         internal static void Destroy(Object obj)
         {
-            pendingDestroy.Add(obj);
+            pendingDestroy.Add((GameObject)obj);
         }
 
         static void MarkDestroyed(GameObject gameObject)

@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Host.FrameTime; } }
-        public static float time { get { return (float)Host.time; } }
     }
 
     /// <summary>
