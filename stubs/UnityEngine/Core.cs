@@ -66,8 +66,6 @@ namespace UnityEngine
             set { SetActive(value); }
         }
 
-        public GameObject(string name) : this(name, new Type[0]) { }
-
         /// <summary>
         /// As in Unity, typeof(RectTransform) among the components makes it a UI object.
         /// </summary>
@@ -241,7 +239,7 @@ namespace UnityEngine
             if (parentTransform != null)
             {
                 parentTransform.children.Remove(this);
-                parentTransform.children.Insert((int)Mathf.Clamp(index, 0, parentTransform.children.Count), this);
+                parentTransform.children.Insert(Math.Clamp(index, 0, parentTransform.children.Count), this);
             }
         }
 

@@ -314,7 +314,6 @@ namespace UnityEngine
             }
             copy.transform = (Transform)clones[original.transform];
             copy.transform.children = new List<Transform>();
-            copy.transform.SetParentOnly(null);
             copy.transform.SetParentOnly(parent);
             objects.Add(copy);
             foreach (Transform child in original.transform.children)
