@@ -146,9 +146,9 @@ public class MoneyManager : MonoBehaviour
     IEnumerator lerpNumber()
     {
         for(float i = 0; i < 1; i+=0.1f){
-            // Each frame covers a tenth of the remaining gap, for up to 10 frames; integer
-            // division can leave a gap of up to 9 that the next restart closes.
-            moneyShown = moneyShown + (moneyCount-moneyShown)/10;
+            // Each frame covers a tenth of the remaining gap, for up to 10 frames, rounded away
+            // from zero so that a gap under 10 still closes by 1 a frame.
+            moneyShown = moneyShown + (moneyCount-moneyShown)/10 + System.Math.Sign((moneyCount-moneyShown)%10);
         UI_Money_Num.text = parsedCount(string.Empty + moneyShown,3);
         yield return null;
         }

@@ -124,6 +124,9 @@ public class JobTests
     {
         FactoryScene scene = Game.Factory();
         Host.Frame();
+        scene.moneyManager.moneyCount = 30;
+        Host.Run(1f);
+        Assert.Equal("30", scene.moneyManager.UI_Money_Num.text);
         scene.moneyManager.moneyCount = 12345;
         Host.Run(1f);
         Assert.Equal("12.3k", scene.moneyManager.UI_Money_Num.text);
