@@ -261,6 +261,12 @@ public class SaveManager : MonoBehaviour
     {
         if (hasFocus)
         {   //back
+            // A first launch, or a start that deleted an old version's save, has no save to come
+            // back from.
+            if (!PlayerPrefs.HasKey("SAVE_0"))
+            {
+                return;
+            }
             // Reloads the save written when focus was lost, so loadedTime is the moment the player
             // left.
             load();

@@ -212,6 +212,9 @@ public class JobTests
     {
         FactoryScene scene = Game.Factory();
         Host.Frame();
+        Program.Play(scene, "return");
+        Assert.False(scene.bonusManager.gameObject.activeSelf);
+        Assert.DoesNotContain("Exception", Game.Log.ToString());
         scene.moneyManager.moneyCount = 777;
         scene.productUpgrades[2].level = 1;
         scene.productUpgrades[2].addPruchasedObject();
