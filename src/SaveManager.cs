@@ -25,7 +25,7 @@ public class SaveManager : MonoBehaviour
     /// </summary>
     public class SaveSlot
     {
-        public float DateInSeconds;
+        public double DateInSeconds;
         public long MoneyAmount;
         public long nextLevelBonus;
         public int CorporationLevel;
@@ -66,7 +66,7 @@ public class SaveManager : MonoBehaviour
         public int[] UpgradeLevels;
         public long[] UpgradeCosts;
     }
-    private float loadedTime;
+    private double loadedTime;
     private long overAllIncome;
 
     void Start()
@@ -246,16 +246,15 @@ public class SaveManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// return current time as seconds counted from month, day, hour, minute and second
+    /// return current time as seconds counted from the start of year 1, in UTC
     /// </summary>
     /// <returns>time in sec</returns>
-    public float getDateTimeDeltaInSeconds()
+    public double getDateTimeDeltaInSeconds()
     {
-        // Uses 30-day months and ignores the year: 3 March 10:00:00 gives 3*2592000 + 3*86400 +
-        // 36000 = 8071200. Readings do not keep increasing across a year end, and a float above
-        // 16777216 resolves only to 2 s.
-        DateTime instanceTime = DateTime.Now;
-        return instanceTime.Month * 2592000 + instanceTime.Day * 86400 + instanceTime.Hour * 3600 + instanceTime.Minute * 60 + instanceTime.Second;
+        // Keeps increasing across month and year ends and daylight-saving changes, and a double
+        // keeps it exact to the second.
+        DateTime instanceTime = DateTime.UtcNow;
+        return instanceTime.Ticks / (double)TimeSpan.TicksPerSecond;
     }
     private void OnApplicationFocus(bool hasFocus)
     {
@@ -271,7 +270,7 @@ public class SaveManager : MonoBehaviour
             // left.
             load();
             // The multiplier grows by 1 for every 30 s away; 60 s gives 3.
-            float timeMult = (getDateTimeDeltaInSeconds() - loadedTime)/30f+1;
+            float timeMult = (float)(getDateTimeDeltaInSeconds() - loadedTime)/30f+1;
             long bonusMoney = 0;
             // The base bonus is half the summed product payouts, but never less than 150.
             if (150 > overAllIncome / 2)
