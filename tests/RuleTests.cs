@@ -131,6 +131,9 @@ public class RuleTests
         Assert.Null(tomato.explosionCollider.transform.parent);
         Assert.True(tomato.explosionCollider.GetComponent<CircleCollider2D>().enabled);
         Assert.Equal(0.01f, tomato.transform.localScale.y);
+        scene.camera.GetComponent<ShakePosition>().shake();
+        Host.Run(1f);
+        Assert.Equal(new Vector3(0f, 0f, -10f), scene.camera.transform.position);
     }
 
     [Fact]
