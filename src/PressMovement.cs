@@ -22,6 +22,8 @@ public class PressMovement : MonoBehaviour
     public void touchDown()
     {
         touching = true;
+        // A mouse drag starts from where it is pressed, not from where the last drag ended.
+        lastTouch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
     public void touchUp()
     {

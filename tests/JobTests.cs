@@ -68,6 +68,16 @@ public class JobTests
         Assert.Equal(-60f, scene.gears[1].transform.rotation.eulerAngles.z, 1);
         Program.Drag(scene, 20f);
         Assert.Equal(1.7f, scene.pressMovement.transform.position.x, 2);
+
+        // A mouse drag pressed elsewhere starts from where it is pressed.
+        Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Input.SetMouse(center, true);
+        scene.pressMovement.touchDown();
+        Host.Frame();
+        Assert.Equal(1.7f, scene.pressMovement.transform.position.x, 2);
+        Input.SetMouse(center - new Vector2(Screen.height / (2f * scene.camera.orthographicSize), 0f), true);
+        Host.Frame();
+        Assert.Equal(1.5f, scene.pressMovement.transform.position.x, 2);
     }
 
     [Fact]

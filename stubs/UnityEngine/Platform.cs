@@ -42,7 +42,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The host sets one touch at a time; a touch also moves and holds the mouse, as on a phone.
+    /// The host sets one touch at a time, or a mouse alone; a touch also moves and holds the mouse,
+    /// as on a phone.
     /// </summary>
     public static class Input
     {
@@ -68,6 +69,16 @@ namespace UnityEngine
             touches.Add(new Touch { position = screenPosition });
             mousePosition = screenPosition;
             mouseHeld = true;
+        }
+
+        /// <summary>
+        /// A mouse alone, as on a desktop: no touch.
+        /// </summary>
+        public static void SetMouse(Vector2 screenPosition, bool held)
+        {
+            touches.Clear();
+            mousePosition = screenPosition;
+            mouseHeld = held;
         }
 
         public static void ReleaseTouch()
