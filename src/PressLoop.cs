@@ -41,10 +41,10 @@ public bool isPressing;
          
      }
      // The last frame can overshoot below targetVector; snapping back keeps the lowest point
-     // exact.
+     // exact, and only y moves.
      if (targetVector.y>transform.position.y)
      {
-         transform.position = targetVector;
+         transform.position = new Vector3(transform.position.x, targetVector.y, transform.position.z);
      }
    
         // The pause shrinks as speed grows: at speed 2 it lasts 0.1 seconds, at speed 0.5 it lasts
@@ -86,14 +86,14 @@ IEnumerator pressObject(GameObject objectX, float pressSpeed){
    void OnCollisionStay2D(Collision2D collision) {
          
        foreach (ContactPoint2D hit in collision.contacts) {
-           if(hit.collider.name.Contains("STEEL")){
+           if(hit.collider.name.Contains("STEEL") && !hit.collider.isTrigger){
            isPressing = true;
           // Only lowers speed, so the slowest STEEL object in contact sets the pace.
           if (hit.collider.GetComponent<SpawnObject>().blendSpeed < speed){
              speed = hit.collider.GetComponent<SpawnObject>().blendSpeed ;
             }
-           // Turning the collider into a trigger stops further contact, so each object starts
-           // pressObject roughly once.
+           // Turning the collider into a trigger stops further contact and skips the collision's
+           // other contact points, so each object starts pressObject once.
            hit.collider.gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
             StartCoroutine(pressObject(hit.collider.gameObject, hit.collider.GetComponent<SpawnObject> ().blendSpeed));
            }

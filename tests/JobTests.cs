@@ -278,6 +278,7 @@ public class JobTests
     public void Job14_ThePrototypePressSlowsToTheSlowestSteelFlattensAndPushesIt()
     {
         PrototypeScene scene = Game.Prototype();
+        scene.press.transform.position = new Vector3(0.5f, 2f, 0f);
         Host.Run(3.3f);
         Assert.Equal(0.5f, scene.press.speed);
         Host.Run(0.5f);
@@ -291,6 +292,7 @@ public class JobTests
         Host.Run(2f);
         Assert.Equal(x + 2f, scene.steel[0].transform.position.x, 1);
         Assert.Equal(1f, scene.press.speed);
+        Assert.Equal(0.5f, scene.press.transform.position.x);
         Assert.Equal(2, Game.Log.ToString().Split('\n').Count(line => line == "SPAWN"));
     }
 }
