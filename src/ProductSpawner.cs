@@ -88,6 +88,9 @@ public class ProductSpawner : MonoBehaviour {
                 newObject.gameObject.SetActive(true);
                 // The queue wraps around; with 3 prefabs it runs 0, 1, 2, 0.
                 objectQueue = (objectQueue + 1) % (objectReferance.Length);
+                // Waits out a physics step, so the trigger registers the new product before the
+                // next frame can spawn another.
+                Delay = Time.fixedDeltaTime;
             }
         }
     }

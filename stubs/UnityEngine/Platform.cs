@@ -13,6 +13,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Host.FrameTime; } }
+
+        /// <summary>
+        /// The host steps the physics once a frame.
+        /// </summary>
+        public static float fixedDeltaTime { get { return Host.FrameTime; } }
     }
 
     /// <summary>
