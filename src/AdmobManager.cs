@@ -68,7 +68,11 @@ public class AdmobManager : MonoBehaviour
         rewardBasedVideo.LoadAd(request, adUnitId);
     }
     public void requestBanner(){
-        
+        // The last banner is destroyed before its replacement, so reloads don't pile up views.
+        if (bottomBanner != null)
+        {
+            bottomBanner.Destroy();
+        }
         bottomBanner = new BannerView(bannerId, AdSize.Banner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         bottomBanner.LoadAd(request);

@@ -215,6 +215,8 @@ public class JobTests
         Assert.Equal(2f, scene.moneyManager.tempExpMult);
         Host.Run(5f);
         Assert.All(scene.adsManager.adButtons, button => Assert.True(button.interactable));
+        Host.Run(60f);
+        Assert.Equal(1, GoogleMobileAds.Api.BannerView.views);
     }
 
     [Fact]

@@ -30,11 +30,24 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition { Bottom }
 
+    /// <summary>
+    /// A view stays until Destroy; views counts those not yet destroyed.
+    /// </summary>
     public class BannerView
     {
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public static int views;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            views++;
+        }
 
         public void LoadAd(AdRequest request) { }
+
+        public void Destroy()
+        {
+            views--;
+        }
     }
 
     public class Reward : EventArgs
@@ -53,6 +66,7 @@ namespace GoogleMobileAds.Api
         internal static void Reset()
         {
             Instance = new RewardBasedVideoAd();
+            BannerView.views = 0;
         }
 
         public void LoadAd(AdRequest request, string adUnitId)
