@@ -23,9 +23,8 @@ public class BonusManager : MonoBehaviour
         temp.GetComponent<SplashText>().moneyman = moneyMan;
         temp.GetComponent<SplashText>().num = num;
         temp.transform.parent = parent.transform.parent;
-        // Puts the text just before parent in its siblings' draw order; a parent at sibling index
-        // 0 gives -1.
-        temp.transform.SetSiblingIndex(parent.transform.GetSiblingIndex() - 1);
+        // Puts the text just before parent in its siblings' draw order.
+        temp.transform.SetSiblingIndex(parent.transform.GetSiblingIndex());
         temp.transform.localPosition = position;
     }
     //Mod number string to make it more readable (instead of 2000000, player gets 2m)

@@ -73,7 +73,7 @@ public class BonusSpawn : MonoBehaviour
         for(int i = 0; i < Icon.Length; i++){
         Icon[i].transform.localScale = new Vector3(1,1,1) + new Vector3(0.5f,0.5f,0.5f) *Mathf.Abs(alphaBlend);
         
-        if(ColorFadeText.Length > 0)
+        if(ColorFadeText.Length > i)
         {
           ColorFadeText[i].transform.localScale = new Vector3(0.4f,0.4f,0.4f)+new Vector3(0.1f,0.1f,0.1f) * Mathf.Abs(alphaBlend);
         }
@@ -81,9 +81,9 @@ public class BonusSpawn : MonoBehaviour
 
         }
 
-        if(ColorFadeText.Length > 0){
+        if(ColorFadeText.Length > 1){
         
-        // Index 1 is used whenever the array is not empty, so a single-entry array throws.
+        // Only the second text fades between the two colours.
         ColorFadeText[1].color = Color.Lerp(FirstColor,SecondColor,Mathf.Abs(alphaBlend));
         }
 
