@@ -66,7 +66,6 @@ namespace GoogleMobileAds.Api
         internal static void Reset()
         {
             Instance = new RewardBasedVideoAd();
-            BannerView.views = 0;
         }
 
         public void LoadAd(AdRequest request, string adUnitId)

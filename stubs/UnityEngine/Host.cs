@@ -44,6 +44,7 @@ namespace UnityEngine
             Input.ReleaseTouch();
             Advertisement.Reset();
             GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
+            GoogleMobileAds.Api.BannerView.views = 0;
             IronSource.Reset();
         }
 
