@@ -71,11 +71,11 @@ public class JobTests
 
         // A mouse drag pressed elsewhere starts from where it is pressed.
         Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        Input.SetMouse(center, true);
+        Input.SetMouse(center);
         scene.pressMovement.touchDown();
         Host.Frame();
         Assert.Equal(1.7f, scene.pressMovement.transform.position.x, 2);
-        Input.SetMouse(center - new Vector2(Screen.height / (2f * scene.camera.orthographicSize), 0f), true);
+        Input.SetMouse(center - new Vector2(Screen.height / (2f * scene.camera.orthographicSize), 0f));
         Host.Frame();
         Assert.Equal(1.5f, scene.pressMovement.transform.position.x, 2);
     }

@@ -70,20 +70,18 @@ namespace UnityEngine
 
         public static void SetTouch(Vector2 screenPosition)
         {
-            touches.Clear();
+            SetMouse(screenPosition);
             touches.Add(new Touch { position = screenPosition });
-            mousePosition = screenPosition;
-            mouseHeld = true;
         }
 
         /// <summary>
-        /// A mouse alone, as on a desktop: no touch.
+        /// A held mouse alone, as on a desktop: no touch. ReleaseTouch lets go of it.
         /// </summary>
-        public static void SetMouse(Vector2 screenPosition, bool held)
+        public static void SetMouse(Vector2 screenPosition)
         {
             touches.Clear();
             mousePosition = screenPosition;
-            mouseHeld = held;
+            mouseHeld = true;
         }
 
         public static void ReleaseTouch()
