@@ -186,7 +186,7 @@ public class AdmobManager : MonoBehaviour
         }
         
     }
-    public void showIronIterblabla(int functionNum){
+    public void showIronInterstitial(int functionNum){
         lastFunc = functionNum;
         adButtons[lastFunc].interactable = false;
         IronSource.Agent.showInterstitial();

@@ -86,7 +86,7 @@ public class RuleTests
         Assert.Equal(1, Game.TextsPaying(4 * prize));
         Assert.Equal(0, ads.adProvider);
         int bonuses = Object.FindObjectsOfType<ParticlesAttractToPoint>().Length;
-        ads.showIronIterblabla(0);
+        ads.showIronInterstitial(0);
         Host.Frame();
         Assert.Equal(bonuses + 1, Object.FindObjectsOfType<ParticlesAttractToPoint>().Length);
         ads.showIronOfferwall(0);
