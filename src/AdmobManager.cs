@@ -159,8 +159,6 @@ public class AdmobManager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
          onIronFinshed();
     }
     private void showUnityAd(int functionNumber)

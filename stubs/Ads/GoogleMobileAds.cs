@@ -52,8 +52,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class RewardBasedVideoAd
@@ -90,7 +88,7 @@ namespace GoogleMobileAds.Api
             {
                 if (watched)
                 {
-                    OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                    OnAdRewarded?.Invoke(this, new Reward());
                 }
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
