@@ -1,7 +1,7 @@
 // Stand-in for the ironSource SDK (IronSource, IronSourceAdUnits, IronSourceEvents): not the SDK,
 // and no ad is shown or paid for. Rewarded video is available once its unit is initialised;
-// each show raises its events on the next frame: the rewarded video Ended (when the viewer
-// watched it to the end, Host.viewer) and then Closed, the interstitial and offerwall Closed.
+// each show raises its event on the next frame: the rewarded video Ended (when the viewer
+// watched it to the end, Host.viewer), the interstitial and offerwall Closed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,14 +17,12 @@ public static class IronSourceAdUnits
 public static class IronSourceEvents
 {
     public static event Action onRewardedVideoAdEndedEvent;
-    public static event Action onRewardedVideoAdClosedEvent;
     public static event Action onInterstitialAdClosedEvent;
     public static event Action onOfferwallClosedEvent;
 
     internal static void Reset()
     {
         onRewardedVideoAdEndedEvent = null;
-        onRewardedVideoAdClosedEvent = null;
         onInterstitialAdClosedEvent = null;
         onOfferwallClosedEvent = null;
     }
@@ -35,7 +33,6 @@ public static class IronSourceEvents
         {
             onRewardedVideoAdEndedEvent?.Invoke();
         }
-        onRewardedVideoAdClosedEvent?.Invoke();
     }
 
     internal static void InterstitialClosed()
