@@ -149,10 +149,9 @@ public class SaveManager : MonoBehaviour
 
     public void load()
     {
-        SaveSlot data = new SaveSlot();
         // If the saved arrays are shorter than the current product list or container child counts,
         // the indexing below throws.
-        data = JsonUtility.FromJson<SaveSlot>(PlayerPrefs.GetString("SAVE_0"));
+        SaveSlot data = JsonUtility.FromJson<SaveSlot>(PlayerPrefs.GetString("SAVE_0"));
         // loadedTime is the clock reading taken at save time, and the welcome-back bonus is
         // measured from it.
         loadedTime = data.DateInSeconds;
