@@ -17,7 +17,7 @@ public class SplashText : MonoBehaviour
 
     }
 
-    IEnumerator spawnText(Text textRef, long text, Vector2 targetPosition) 
+    IEnumerator spawnText(Text textRef, long num, Vector2 targetPosition) 
     {
 		transform.SetAsFirstSibling();
 
@@ -29,7 +29,7 @@ public class SplashText : MonoBehaviour
 
         // The multiplier is truncated to hundredths and multiplied in before dividing: num 200 at
         // mult 1.5 gives 200*150/100 = 300.
-        textRef.text = "+" + parsedCount("" + text * (long)(moneyman.moneyMult * 100) / 100);
+        textRef.text = "+" + parsedCount("" + num * (long)(moneyman.moneyMult * 100) / 100);
 
         for (float i = 0; i < 0.3f; i += Time.deltaTime)
 		{
@@ -49,7 +49,7 @@ public class SplashText : MonoBehaviour
         }
 
         // Adds the same amount the label shows, only once both animations finish.
-        moneyman.moneyCount += text * (long)(moneyman.moneyMult * 100) / 100;
+        moneyman.moneyCount += num * (long)(moneyman.moneyMult * 100) / 100;
         Destroy(this.gameObject);
     }
 
