@@ -94,7 +94,7 @@ public class ProductBehaviour : MonoBehaviour {
             GetComponent<Collider2D>().isTrigger = true;
             Vector3 lowScale = new Vector3(transform.localScale.x, transform.localScale.y - DestoryTargetScale.y, transform.localScale.z);
 
-            for (float i = 0; i < DestructionDelay; i += Time.deltaTime * 1) {
+            for (float i = 0; i < DestructionDelay; i += Time.deltaTime) {
                 this.transform.localScale = new Vector3(transform.localScale.x, 1 - lowScale.y * (i / DestructionDelay), transform.localScale.z);
                 yield return null;
             }
