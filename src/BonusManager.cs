@@ -18,14 +18,14 @@ public class BonusManager : MonoBehaviour
     public GameObject splashParent;
     void spawnText( GameObject parent,long num, Vector2 position, Vector2 targetPosition)
     {
-        GameObject temp = Instantiate(MoneyText.gameObject);
+        GameObject newText = Instantiate(MoneyText.gameObject);
 
-        temp.GetComponent<SplashText>().moneyman = moneyMan;
-        temp.GetComponent<SplashText>().num = num;
-        temp.transform.parent = parent.transform.parent;
+        newText.GetComponent<SplashText>().moneyman = moneyMan;
+        newText.GetComponent<SplashText>().num = num;
+        newText.transform.parent = parent.transform.parent;
         // Puts the text just before parent in its siblings' draw order.
-        temp.transform.SetSiblingIndex(parent.transform.GetSiblingIndex());
-        temp.transform.localPosition = position;
+        newText.transform.SetSiblingIndex(parent.transform.GetSiblingIndex());
+        newText.transform.localPosition = position;
     }
     //Mod number string to make it more readable (instead of 2000000, player gets 2m)
     string parsedCount(string number)
